@@ -2,11 +2,8 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Media;
 
 namespace Magnet_XNA_
@@ -576,7 +573,7 @@ namespace Magnet_XNA_
                             (int)(((1 - ColorType) * 85 + (ColorType) * 255) * alpha),
                             alpha));
 
-                Program.game.pSprite.Begin(SpriteBlendMode.Additive);
+                Program.game.pSprite.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
                 Program.game.pSprite.Draw(
                               Program.game.pTexFlare, pos,

@@ -1,0 +1,229 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace Magnet_XNA_
+{
+    public class Game1 : Game
+    {
+        public enum gamemode
+        {
+            MainGame,
+        }
+
+        GraphicsDeviceManager graphics;
+
+        //画面
+        public static Viewport view;
+
+        public SpriteBatch pSprite;
+
+        //テクスチャ
+        public Texture2D pTexMap2;
+        public Texture2D pTexReady;
+        public Texture2D pTexFlare;
+
+        //1フレームの秒数
+        public float fElapsedTime;
+
+        //スクロール (世界座標 - 画面座標)
+        public Vector3 move;
+
+        //自機の世界座標
+        public Vector3 MyPos;
+
+        public gamemode ModeTipe;
+
+        Define def = new Define();
+
+        //Contentフォルダ
+        string dir = Path.Combine(AppContext.BaseDirectory, "Content");
+
+        //ステージ
+        string[] map;
+        internal List<MagnetBlock> block = new List<MagnetBlock>();
+        internal MyChar my = new MyChar();
+        Vector3 StartPos;
+        internal Vector3 GoalPos;
+
+        internal Time time;
+        internal Compass compass = new Compass();
+
+        public Game1()
+        {
+            graphics = new GraphicsDeviceManager(this);
+            graphics.PreferredBackBufferWidth = def.SCREEN_X;
+            graphics.PreferredBackBufferHeight = def.SCREEN_Y;
+
+            ModeTipe = gamemode.MainGame;
+        }
+
+        protected override void LoadContent()
+        {
+            view = GraphicsDevice.Viewport;
+
+            pSprite = new SpriteBatch(GraphicsDevice);
+
+            pTexMap2 = Texture2D.FromFile(GraphicsDevice, Path.Combine(dir, "map2.png"));
+            pTexReady = Texture2D.FromFile(GraphicsDevice, Path.Combine(dir, "ready.png"));
+            pTexFlare = Texture2D.FromFile(GraphicsDevice, Path.Combine(dir, "flare.png"));
+
+            time = new Time();
+
+            StageLoad(File.ReadAllLines(Path.Combine(dir, "stage.txt")));
+        }
+
+        //ステージ読み込み
+        internal void StageLoad(string[] lines)
+        {
+            map = lines;
+            StageInit();
+        }
+
+        //ステージ開始
+        internal void StageInit()
+        {
+            int n = 0;
+
+            foreach (MagnetBlock b in block)
+            {
+                b.Zer();
+            }
+
+            for (int y = 0; y < map.Length; y++)
+            {
+                for (int x = 0; x < map[y].Length; x++)
+                {
+                    //チップ番号 0-9, A-H (10-17)
+                    int chip = "0123456789ABCDEFGH".IndexOf(map[y][x]);
+                    Vector3 p = new Vector3(
+                        x * def.BLOCK_CHIP + def.BLOCK_CHIP / 2,
+                        y * def.BLOCK_CHIP + def.BLOCK_CHIP / 2, 0);
+
+                    if (chip == 6)
+                    {
+                        StartPos = p;
+                    }
+                    else if (chip == 7)
+                    {
+                        GoalPos = p;
+                    }
+                    else if (chip > 0 && chip != 8)
+                    {
+                        if (n == block.Count)
+                        {
+                            block.Add(new MagnetBlock());
+                        }
+                        MagnetBlock b = block[n++];
+
+                        b.World_Pos = p;
+                        b.type = chip;
+                        //1-5: N, S, Normal, N球, S球  9-17: N, S, Normalの三つずつ
+                        b.pol = chip < 9 ? (chip - 1) % 3 : (chip - 9) / 3;
+                        b.sphere = chip == 4 || chip == 5;
+                        b.DynamicChip = chip >= 9;
+                        b.active = true;
+                        b.MakeFlare();
+                    }
+                }
+            }
+
+            my.Zer();
+            my.World_Pos = StartPos;
+            MyPos = StartPos;
+            move = MyPos - new Vector3(def.SCREEN_X / 2, def.SCREEN_Y / 2, 0);
+
+            time.Zer();
+            time.MainTime = def.TIME_MAX;
+            time.activ = true;
+
+            compass.Zer();
+            compass.targetPos = new Vector2(GoalPos.X, GoalPos.Y);
+        }
+
+        protected override void Update(GameTime gameTime)
+        {
+            fElapsedTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
+
+            GameMain(Keyboard.GetState());
+
+            base.Update(gameTime);
+        }
+
+        //1フレームの処理
+        internal void GameMain(KeyboardState key)
+        {
+            if (key.IsKeyDown(Keys.Escape))
+            {
+                Exit();
+            }
+
+            switch (ModeTipe)
+            {
+                case gamemode.MainGame:
+                    MainGame(key);
+                    break;
+            }
+        }
+
+        //メインゲーム
+        void MainGame(KeyboardState key)
+        {
+            if (key.IsKeyDown(Keys.Z)) my.POLARITY = (int)ObjectPos.polarity.N;
+            if (key.IsKeyDown(Keys.X)) my.POLARITY = (int)ObjectPos.polarity.S;
+            if (key.IsKeyDown(Keys.C)) my.POLARITY = (int)ObjectPos.polarity.Normal;
+
+            foreach (MagnetBlock b in block)
+            {
+                b.DynamicUpdate();
+                b.MagnetPower(ref my);
+            }
+
+            my.Update();
+            MyPos = my.World_Pos;
+            move = MyPos - new Vector3(def.SCREEN_X / 2, def.SCREEN_Y / 2, 0);
+
+            foreach (MagnetBlock b in block)
+            {
+                b.Update();
+            }
+
+            time.time();
+        }
+
+        protected override void Draw(GameTime gameTime)
+        {
+            GraphicsDevice.Clear(Color.Black);
+
+            StageRender();
+
+            base.Draw(gameTime);
+        }
+
+        //ステージ描画
+        void StageRender()
+        {
+            Rect rect = new Rect();
+
+            foreach (MagnetBlock b in block)
+            {
+                b.Render();
+            }
+
+            pSprite.Begin();
+            pSprite.Draw(pTexMap2,
+                new Vector2(GoalPos.X - move.X - 16, GoalPos.Y - move.Y - 16),
+                rect.goalRect,
+                Color.White);
+            pSprite.End();
+
+            my.Render();
+
+            time.timeRender();
+            compass.ConpasRender();
+        }
+    }
+}
