@@ -11,7 +11,11 @@ namespace Magnet_XNA_
     {
         public enum gamemode
         {
+            Title,
             MainGame,
+            TimeUp,
+            GameOver,
+            StageClear,
         }
 
         GraphicsDeviceManager graphics;
@@ -51,6 +55,10 @@ namespace Magnet_XNA_
 
         internal Time time;
         internal Compass compass = new Compass();
+        internal GameOverBase over;
+
+        //前のフレームのキー
+        KeyboardState oldKey;
 
         public Game1()
         {
@@ -58,7 +66,7 @@ namespace Magnet_XNA_
             graphics.PreferredBackBufferWidth = def.SCREEN_X;
             graphics.PreferredBackBufferHeight = def.SCREEN_Y;
 
-            ModeTipe = gamemode.MainGame;
+            ModeTipe = gamemode.Title;
         }
 
         protected override void LoadContent()
@@ -72,6 +80,7 @@ namespace Magnet_XNA_
             pTexFlare = Texture2D.FromFile(GraphicsDevice, Path.Combine(dir, "flare.png"));
 
             time = new Time();
+            over = new GameOverBase();
 
             StageLoad(File.ReadAllLines(Path.Combine(dir, "stage.txt")));
         }
@@ -80,7 +89,6 @@ namespace Magnet_XNA_
         internal void StageLoad(string[] lines)
         {
             map = lines;
-            StageInit();
         }
 
         //ステージ開始
@@ -142,6 +150,10 @@ namespace Magnet_XNA_
 
             compass.Zer();
             compass.targetPos = new Vector2(GoalPos.X, GoalPos.Y);
+
+            over.InitGameOver();
+
+            ModeTipe = gamemode.MainGame;
         }
 
         protected override void Update(GameTime gameTime)
@@ -163,10 +175,36 @@ namespace Magnet_XNA_
 
             switch (ModeTipe)
             {
+                case gamemode.Title:
+                    if (Push(key, Keys.Enter))
+                    {
+                        StageInit();
+                    }
+                    break;
                 case gamemode.MainGame:
                     MainGame(key);
                     break;
+                case gamemode.TimeUp:
+                    TimeUp();
+                    break;
+                case gamemode.GameOver:
+                    GameOver(key);
+                    break;
+                case gamemode.StageClear:
+                    if (Push(key, Keys.Enter))
+                    {
+                        ModeTipe = gamemode.Title;
+                    }
+                    break;
             }
+
+            oldKey = key;
+        }
+
+        //押した瞬間か
+        bool Push(KeyboardState key, Keys k)
+        {
+            return key.IsKeyDown(k) && oldKey.IsKeyUp(k);
         }
 
         //メインゲーム
@@ -192,13 +230,99 @@ namespace Magnet_XNA_
             }
 
             time.time();
+
+            if (time.timeUP)
+            {
+                ModeTipe = gamemode.TimeUp;
+            }
+            else if (Vector3.Distance(MyPos, GoalPos) < def.BLOCK_CHIP)
+            {
+                ModeTipe = gamemode.StageClear;
+            }
+        }
+
+        //時間切れの表示が入ってくる
+        void TimeUp()
+        {
+            if (time.TimeUp_Pos.X > 200)
+            {
+                time.TimeUp_Pos.X -= 10;
+            }
+
+            time.Wait_Count++;
+            if (time.Wait_Count > 120)
+            {
+                ModeTipe = gamemode.GameOver;
+            }
+        }
+
+        //ゲームオーバー
+        void GameOver(KeyboardState key)
+        {
+            if (over.Alpha < 160)
+            {
+                over.Alpha += 4;
+            }
+            if (over.TimeUp_pos.X > 200)
+            {
+                over.TimeUp_pos.X -= 10;
+            }
+
+            //表示が終わるまでキーは効かない
+            if (over.Wait_Count < 60)
+            {
+                over.Wait_Count++;
+                return;
+            }
+
+            if (Push(key, Keys.Left)) over.NowPos = over.Brace[0];
+            if (Push(key, Keys.Right)) over.NowPos = over.Brace[1];
+
+            if (Push(key, Keys.Enter))
+            {
+                if (over.NowPos == over.Brace[0])
+                {
+                    StageInit();
+                }
+                else
+                {
+                    ModeTipe = gamemode.Title;
+                }
+            }
         }
 
         protected override void Draw(GameTime gameTime)
         {
             GraphicsDevice.Clear(Color.Black);
 
-            StageRender();
+            Rect rect = new Rect();
+
+            if (ModeTipe != gamemode.Title)
+            {
+                StageRender();
+            }
+
+            pSprite.Begin();
+            switch (ModeTipe)
+            {
+                case gamemode.Title:
+                    pSprite.Draw(pTexReady, new Vector2(140, 200), rect.titleRect, Color.White);
+                    break;
+                case gamemode.TimeUp:
+                    pSprite.Draw(pTexReady, time.TimeUp_Pos, rect.timeUpRect, Color.White);
+                    break;
+                case gamemode.GameOver:
+                    pSprite.Draw(pTexReady, view.Bounds, rect.coverRect, new Color(0, 0, 0, over.Alpha));
+                    pSprite.Draw(pTexReady, over.TimeUp_pos, rect.timeUpRect, Color.White);
+                    pSprite.Draw(pTexReady, over.Select[0], rect.selectRect[0], Color.White);
+                    pSprite.Draw(pTexReady, over.Select[1], rect.selectRect[1], Color.White);
+                    pSprite.Draw(pTexReady, over.NowPos, rect.braceRect, Color.White);
+                    break;
+                case gamemode.StageClear:
+                    pSprite.Draw(pTexReady, new Vector2(150, 150), rect.clearRect, Color.White);
+                    break;
+            }
+            pSprite.End();
 
             base.Draw(gameTime);
         }

@@ -20,6 +20,14 @@ namespace Magnet_XNA_
         //pTexReadyの数字 (二組)
         public Rectangle[] timeRect = new Rectangle[20];
 
+        //pTexReadyの画面 (タイトル, 時間切れ, クリア, リトライ・タイトルの選択, 括弧, 暗幕)
+        public Rectangle titleRect = new Rectangle(500, 0, 520, 160);
+        public Rectangle timeUpRect = new Rectangle(0, 160, 400, 100);
+        public Rectangle clearRect = new Rectangle(400, 160, 500, 100);
+        public Rectangle[] selectRect = { new Rectangle(0, 260, 240, 60), new Rectangle(240, 260, 240, 60) };
+        public Rectangle braceRect = new Rectangle(480, 260, 320, 100);
+        public Rectangle coverRect = new Rectangle(800, 260, 32, 32);
+
         public Rect()
         {
             for (int i = 0; i < 5; i++)

@@ -23,7 +23,11 @@ static class Play
             Program.game = new Game1();
             Program.game.RunOneFrame();
         });
+        StartMode = Program.game.ModeTipe;
     }
+
+    // The mode the game is in after its first frame.
+    public static Game1.gamemode StartMode;
 
     public static Game1 Game => Program.game;
 
@@ -50,10 +54,13 @@ static class Play
         for (int i = 0; i < frames; i++) Game.GameMain(new KeyboardState(keys));
     }
 
-    // A stage from a small map, through Game1's own loader.
+    // A stage from a small map, through Game1's own loader, started with Enter on the title.
     public static Game1 Stage(params string[] map)
     {
         Game.StageLoad(map);
+        Game.ModeTipe = Game1.gamemode.Title;
+        Step(1);
+        Step(1, Keys.Enter);
         return Game;
     }
 }

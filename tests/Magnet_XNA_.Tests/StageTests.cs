@@ -102,7 +102,7 @@ public class StageTests
         Play.On(() =>
         {
             // Up and down (N), a loop (S), side to side (Normal).
-            Game1 g = Play.Stage("6", "", "", "", "9...D...H");
+            Game1 g = Play.Stage("6.......7", "", "", "", "", "", "", "", "9...D...H");
             Vector3[] start = g.block.Select(b => b.World_Pos).ToArray();
 
             Play.Step(120);
@@ -124,7 +124,7 @@ public class StageTests
     {
         Play.On(() =>
         {
-            Game1 g = Play.Stage("6.1" + new string('.', 30) + "2");
+            Game1 g = Play.Stage("6.1" + new string('.', 30) + "27");
             Play.Step(30, Keys.X);
             Assert.Equal(g.my.World_Pos - new Vector3(400, 300, 0), g.move);
             Assert.Equal(g.block[0].World_Pos - g.move, g.block[0].SCLEEN_POS);
