@@ -56,6 +56,7 @@ namespace Magnet_XNA_
         internal Time time;
         internal Compass compass = new Compass();
         internal GameOverBase over;
+        internal _Sound sound = new _Sound();
 
         //前のフレームのキー
         KeyboardState oldKey;
@@ -83,6 +84,9 @@ namespace Magnet_XNA_
             over = new GameOverBase();
 
             StageLoad(File.ReadAllLines(Path.Combine(dir, "stage.txt")));
+
+            sound.InitSound();
+            sound.TitleBgm_Play();
         }
 
         //ステージ読み込み
@@ -153,7 +157,18 @@ namespace Magnet_XNA_
 
             over.InitGameOver();
 
+            sound.DoorClose_Play();
+            sound.MainBgm_Play();
+
             ModeTipe = gamemode.MainGame;
+        }
+
+        //タイトルへ
+        void ToTitle()
+        {
+            sound.TitleBgm_Play();
+
+            ModeTipe = gamemode.Title;
         }
 
         protected override void Update(GameTime gameTime)
@@ -178,6 +193,8 @@ namespace Magnet_XNA_
                 case gamemode.Title:
                     if (Push(key, Keys.Enter))
                     {
+                        sound.Decision_Play();
+                        sound.TitleBgm_Stop();
                         StageInit();
                     }
                     break;
@@ -193,7 +210,9 @@ namespace Magnet_XNA_
                 case gamemode.StageClear:
                     if (Push(key, Keys.Enter))
                     {
-                        ModeTipe = gamemode.Title;
+                        sound.Decision_Play();
+                        sound.GameClearBgm_Stop();
+                        ToTitle();
                     }
                     break;
             }
@@ -214,10 +233,27 @@ namespace Magnet_XNA_
             if (key.IsKeyDown(Keys.X)) my.POLARITY = (int)ObjectPos.polarity.S;
             if (key.IsKeyDown(Keys.C)) my.POLARITY = (int)ObjectPos.polarity.Normal;
 
+            //磁場にいるか
+            bool field = false;
+
             foreach (MagnetBlock b in block)
             {
                 b.DynamicUpdate();
                 b.MagnetPower(ref my);
+
+                if (b.active && b.vec != Vector3.Zero)
+                {
+                    field = true;
+                }
+            }
+
+            if (field)
+            {
+                sound.Magnet_Play();
+            }
+            else
+            {
+                sound.MagnetSount = false;
             }
 
             my.Update();
@@ -233,10 +269,17 @@ namespace Magnet_XNA_
 
             if (time.timeUP)
             {
+                sound.MainBgm_Stop();
+                sound.Magnet_Stop();
                 ModeTipe = gamemode.TimeUp;
             }
             else if (Vector3.Distance(MyPos, GoalPos) < def.BLOCK_CHIP)
             {
+                sound.MainBgm_Stop();
+                sound.Magnet_Stop();
+                sound.DoorOpen_Play();
+                sound.StageClear_Play();
+                sound.GameClearBgm_Play();
                 ModeTipe = gamemode.StageClear;
             }
         }
@@ -244,6 +287,12 @@ namespace Magnet_XNA_
         //時間切れの表示が入ってくる
         void TimeUp()
         {
+            if (!time.sound)
+            {
+                sound.TimeUp_Play();
+                time.sound = true;
+            }
+
             if (time.TimeUp_Pos.X > 200)
             {
                 time.TimeUp_Pos.X -= 10;
@@ -252,6 +301,7 @@ namespace Magnet_XNA_
             time.Wait_Count++;
             if (time.Wait_Count > 120)
             {
+                sound.GameOverBgm_Play();
                 ModeTipe = gamemode.GameOver;
             }
         }
@@ -280,13 +330,17 @@ namespace Magnet_XNA_
 
             if (Push(key, Keys.Enter))
             {
+                sound.Decision_Play();
+                sound.GameOverBgm_Stop();
+                sound.TimeUp_Stop();
+
                 if (over.NowPos == over.Brace[0])
                 {
                     StageInit();
                 }
                 else
                 {
-                    ModeTipe = gamemode.Title;
+                    ToTitle();
                 }
             }
         }
