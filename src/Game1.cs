@@ -4,6 +4,7 @@ using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
 
 namespace Magnet_XNA_
 {
@@ -16,6 +17,7 @@ namespace Magnet_XNA_
             TimeUp,
             GameOver,
             StageClear,
+            Demo,
         }
 
         GraphicsDeviceManager graphics;
@@ -57,6 +59,7 @@ namespace Magnet_XNA_
         internal Compass compass = new Compass();
         internal GameOverBase over;
         internal _Sound sound = new _Sound();
+        internal DemoBase demo;
 
         //前のフレームのキー
         KeyboardState oldKey;
@@ -87,6 +90,15 @@ namespace Magnet_XNA_
 
             sound.InitSound();
             sound.TitleBgm_Play();
+
+            demo = new DemoBase();
+            demo.NAME = new Video(new Texture2D[]
+                {
+                    Texture2D.FromFile(GraphicsDevice, Path.Combine(dir, "demo0.png")),
+                    Texture2D.FromFile(GraphicsDevice, Path.Combine(dir, "demo1.png")),
+                    Texture2D.FromFile(GraphicsDevice, Path.Combine(dir, "demo2.png")),
+                },
+                TimeSpan.FromSeconds(9));
         }
 
         //ステージ読み込み
@@ -196,6 +208,30 @@ namespace Magnet_XNA_
                         sound.Decision_Play();
                         sound.TitleBgm_Stop();
                         StageInit();
+                    }
+                    else if (key.GetPressedKeyCount() == 0)
+                    {
+                        //何も押されていなければデモを待つ
+                        demo.DemoWait++;
+                        if (demo.DemoWait > 300)
+                        {
+                            sound.TitleBgm_Stop();
+                            demo.MODE.Play(demo.NAME);
+                            ModeTipe = gamemode.Demo;
+                        }
+                    }
+                    else
+                    {
+                        demo.DemoWait = 0;
+                    }
+                    break;
+                case gamemode.Demo:
+                    //キーか終わりでタイトルに戻る
+                    if (key.GetPressedKeyCount() > 0 || demo.MODE.State == MediaState.Stopped)
+                    {
+                        demo.MODE.Stop();
+                        demo.InitDemo();
+                        ToTitle();
                     }
                     break;
                 case gamemode.MainGame:
@@ -351,7 +387,11 @@ namespace Magnet_XNA_
 
             Rect rect = new Rect();
 
-            if (ModeTipe != gamemode.Title)
+            if (ModeTipe == gamemode.Demo)
+            {
+                demo.PlayMove(pSprite, view.Width, view.Height);
+            }
+            else if (ModeTipe != gamemode.Title)
             {
                 StageRender();
             }

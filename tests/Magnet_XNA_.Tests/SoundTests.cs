@@ -7,7 +7,7 @@ using Xunit;
 // _Sound's XACT banks, loaded by Game1, and its cues at the game's moments (run under stubs/alsoft.conf).
 public class SoundTests
 {
-    static bool Playing(string cue)
+    internal static bool Playing(string cue)
     {
         return ((Cue)typeof(_Sound).GetField(cue, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.Game.sound)).IsPlaying;
     }
