@@ -45,6 +45,8 @@ public class FlowTests
             g.time.MainTime = 0.01f;
             Play.Step(2, Keys.Z);
             Assert.Equal(Game1.gamemode.TimeUp, g.ModeTipe);
+            Assert.Equal(0, g.time.MainTime);
+            Assert.False(g.time.activ);
             Vector3 stopped = g.my.World_Pos;
             float banner = g.time.TimeUp_Pos.X;
 

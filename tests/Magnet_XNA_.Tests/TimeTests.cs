@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework;
 using Magnet_XNA_;
 using Xunit;
 
-// The clock under the HUD: its digits, its two digit sets and its time-up.
+// The clock under the HUD: its digits and its two digit sets.
 public class TimeTests
 {
     static int Digit(Time time, string name)
@@ -52,20 +52,6 @@ public class TimeTests
             g.time.MainTime = new Define().TIME_MAX / 2 - 1;
             g.time.time();
             Assert.True(GreenOfFirstDigit(g) < 0.4f);
-        });
-    }
-
-    [Fact]
-    public void TimeUpStopsTheClockAtZero()
-    {
-        Play.On(() =>
-        {
-            Game1 g = Play.Stage("6");
-            g.time.MainTime = 0.01f;
-            Play.Step(2);
-            Assert.Equal(0, g.time.MainTime);
-            Assert.False(g.time.activ);
-            Assert.True(g.time.timeUP);
         });
     }
 }
