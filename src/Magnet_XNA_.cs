@@ -562,15 +562,15 @@ namespace Magnet_XNA_
                 Matrix TempMat = Matrix.CreateScale(FlareScal);
                 mat = TempMat * mat;
 
-                // Colour components are computed on a 0-255 scale but Vector4 colour expects 0-1.
-                // ColorType 1 at alpha 1 gives (255, 0, 255, 1), and ColorType 0 gives (0, 63, 85,
-                // 1).
+                // Colour components are computed on a 0-255 scale and brought to the 0-1 of a
+                // Vector4 colour. ColorType 1 at alpha 1 gives (255, 0, 255), and ColorType 0
+                // gives (0, 63, 85).
                 Color color =
                     new Color(
                         new Vector4(
-                            (int)(255 * ColorType * alpha),
-                            (int)(255 * (1 - ColorType) / 4 * alpha),
-                            (int)(((1 - ColorType) * 85 + (ColorType) * 255) * alpha),
+                            (int)(255 * ColorType * alpha) / 255f,
+                            (int)(255 * (1 - ColorType) / 4 * alpha) / 255f,
+                            (int)(((1 - ColorType) * 85 + (ColorType) * 255) * alpha) / 255f,
                             alpha));
 
                 Program.game.pSprite.Begin(SpriteSortMode.Deferred, BlendState.Additive);
@@ -1198,12 +1198,12 @@ namespace Magnet_XNA_
         //Magnetサウンド地隣接用
         public void Magnet_Play()
         {
-            // A new cue is fetched on every call, so IsPlaying is always false for it. Only the
-            // MagnetSount flag keeps the sound from restarting, and it stays set here, so it must
-            // be cleared elsewhere before the sound can play again.
-            Magnet = soundBank.GetCue(MagnetName);
+            // A new cue is fetched only to play, so Magnet_Stop stops the one playing. The
+            // MagnetSount flag stays set here, so it must be cleared elsewhere before the sound
+            // can play again.
             if (!Magnet.IsPlaying && MagnetSount == false)
             {
+                Magnet = soundBank.GetCue(MagnetName);
                 Magnet.Play();
                 MagnetSount = true;
             }

@@ -7,9 +7,14 @@ using Xunit;
 // _Sound's XACT banks, loaded by Game1, and its cues at the game's moments (run under stubs/alsoft.conf).
 public class SoundTests
 {
+    static Cue Held(string cue)
+    {
+        return (Cue)typeof(_Sound).GetField(cue, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.Game.sound);
+    }
+
     internal static bool Playing(string cue)
     {
-        return ((Cue)typeof(_Sound).GetField(cue, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Play.Game.sound)).IsPlaying;
+        return Held(cue).IsPlaying;
     }
 
     [Fact]
@@ -76,7 +81,14 @@ public class SoundTests
             g.MyPos = g.my.World_Pos;
             Play.Step(1);
             Assert.True(g.sound.MagnetSount);
-            Assert.True(Playing("Magnet"));
+            Cue magnet = Held("Magnet");
+            Assert.True(magnet.IsPlaying);
+
+            // Still in the field, then time up: the sound that plays is the one stopped.
+            Play.Step(1);
+            g.time.MainTime = 0.01f;
+            Play.Step(2);
+            Assert.False(magnet.IsPlaying);
         });
     }
 }
