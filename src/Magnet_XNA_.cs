@@ -123,8 +123,7 @@ namespace Magnet_XNA_
         public void BetweenLine()
         {
             target_pos = Program.game.MyPos;
-            // Vector3.Distance is never negative, so the Abs has no effect.
-            between = Math.Abs(Vector3.Distance(target_pos, World_Pos));
+            between = Vector3.Distance(target_pos, World_Pos);
         }
 
         //更新
@@ -297,7 +296,6 @@ namespace Magnet_XNA_
             speed = new Vector3();
             type = 0;
             target_pos = Vector3.Zero;
-            count = 0.0f;
             count = 0.0f;
 
             DynamicChip = false;
@@ -559,8 +557,7 @@ namespace Magnet_XNA_
 
                 // mat accumulates scale but is never passed to Draw. The scale argument below sets
                 // the drawn size.
-                Matrix TempMat = Matrix.CreateScale(FlareScal);
-                mat = TempMat * mat;
+                mat = Matrix.CreateScale(FlareScal) * mat;
 
                 // Colour components are computed on a 0-255 scale and brought to the 0-1 of a
                 // Vector4 colour. ColorType 1 at alpha 1 gives (255, 0, 255), and ColorType 0
@@ -570,7 +567,7 @@ namespace Magnet_XNA_
                         new Vector4(
                             (int)(255 * ColorType * alpha) / 255f,
                             (int)(255 * (1 - ColorType) / 4 * alpha) / 255f,
-                            (int)(((1 - ColorType) * 85 + (ColorType) * 255) * alpha) / 255f,
+                            (int)(((1 - ColorType) * 85 + ColorType * 255) * alpha) / 255f,
                             alpha));
 
                 Program.game.pSprite.Begin(SpriteSortMode.Deferred, BlendState.Additive);
@@ -711,7 +708,7 @@ namespace Magnet_XNA_
             // presumably slid in.
             TimeUp_pos = new Vector2(
                 Game1.view.TitleSafeArea.Right,
-                (float)Game1.view.TitleSafeArea.Top);
+                Game1.view.TitleSafeArea.Top);
         }
 
         public void InitGameOver()
@@ -724,7 +721,7 @@ namespace Magnet_XNA_
 
             TimeUp_pos = new Vector2(
                 Game1.view.TitleSafeArea.Right,
-                (float)Game1.view.TitleSafeArea.Top);
+                Game1.view.TitleSafeArea.Top);
 
         }
     }
