@@ -26,10 +26,10 @@ namespace Magnet_XNA_
         //2バイナリのスクリーン座標指定
         protected Vector2 pos;
 
-        //磁気の強さ
+        //範囲
         protected float magn_field;
 
-        //範囲
+        //磁気の強さ
         protected float magnet;
 
         //アクティブ
@@ -329,7 +329,7 @@ namespace Magnet_XNA_
             // Pulses 0..3 as count grows: Sin in [-1,1], +1 gives [0,2], times 1.5 gives [0,3],
             // truncated. Sin = 1 gives exactly 3, so mapRect_N and mapRect_S need at least four
             // entries.
-            int alpha =
+            int frame =
                 (int)(Math.Abs(Math.Sin(count) + 1) * 1.5);
 
             Rect rectMap = new Rect();
@@ -356,7 +356,7 @@ namespace Magnet_XNA_
                         Program.game.pSprite.Begin();
                         Program.game.pSprite.Draw(Program.game.pTexMap2,
                             pos,
-                            rectMap.mapRect_N[alpha],
+                            rectMap.mapRect_N[frame],
                             Color.White);
                         Program.game.pSprite.End();
                     }
@@ -382,7 +382,7 @@ namespace Magnet_XNA_
                         Program.game.pSprite.Begin();
                         Program.game.pSprite.Draw(Program.game.pTexMap2,
                             pos,
-                            rectMap.mapRect_S[alpha],
+                            rectMap.mapRect_S[frame],
                             Color.White);
                         Program.game.pSprite.End();
                     }
@@ -704,8 +704,8 @@ namespace Magnet_XNA_
             // Select.
             NowPos = Brace[0];
 
-            // The time-up banner starts at the right edge of the safe area, from where it is
-            // presumably slid in.
+            // The time-up banner starts at the right edge of the safe area, from where it slides
+            // in.
             TimeUp_pos = new Vector2(
                 Game1.view.TitleSafeArea.Right,
                 Game1.view.TitleSafeArea.Top);
@@ -862,11 +862,11 @@ namespace Magnet_XNA_
             int x = (Game1.view.TitleSafeArea.Right + Game1.view.TitleSafeArea.Left)/def.BLOCK_CHIP + 1;
             int y = Game1.view.TitleSafeArea.Bottom + 3;
 
-            int alpha = 0;
+            int digitSet = 0;
             // The upper half of timeRect, offset by 10, holds a second digit set used once less
             // than half of TIME_MAX remains. timeRect therefore needs at least 20 entries.
-            if (MainTime < def.TIME_MAX / 2) alpha = 10;
-            else alpha = 0;
+            if (MainTime < def.TIME_MAX / 2) digitSet = 10;
+            else digitSet = 0;
 
             Rectangle TimeRect = new Rectangle(0, 495, 485, 95);
             
@@ -892,7 +892,7 @@ namespace Magnet_XNA_
             Pos = Pos + new Vector2(170, 20);
             Program.game.pSprite.Draw(
                 Program.game.pTexReady, Pos,
-                rect.timeRect[n_sec100 + alpha],
+                rect.timeRect[n_sec100 + digitSet],
                 Color.Wheat,
                 0.0f,
                 new Vector2(0, 0),
@@ -905,7 +905,7 @@ namespace Magnet_XNA_
             Pos += PosUp;
             Program.game.pSprite.Draw(
                 Program.game.pTexReady, Pos,
-                rect.timeRect[n_sec10 + alpha],
+                rect.timeRect[n_sec10 + digitSet],
                 Color.Wheat,
                 0.0f,
                 new Vector2(0, 0),
@@ -916,7 +916,7 @@ namespace Magnet_XNA_
             Pos += PosUp;
             Program.game.pSprite.Draw(
                 Program.game.pTexReady, Pos,
-                rect.timeRect[n_sec + alpha],
+                rect.timeRect[n_sec + digitSet],
                 Color.Wheat,
                 0.0f,
                 new Vector2(0, 0),
@@ -929,7 +929,7 @@ namespace Magnet_XNA_
             Pos += PosUp;
             Program.game.pSprite.Draw(
                 Program.game.pTexReady, Pos,
-                rect.timeRect[sec1_10 + alpha],
+                rect.timeRect[sec1_10 + digitSet],
                 Color.Wheat,
                 0.0f,
                 new Vector2(0, 0),
@@ -944,7 +944,7 @@ namespace Magnet_XNA_
             Pos += PosUp;
             Program.game.pSprite.Draw(
                 Program.game.pTexReady, Pos,
-                rect.timeRect[sec1_100 + alpha],
+                rect.timeRect[sec1_100 + digitSet],
                 Color.Wheat,
                 0.0f,
                 new Vector2(0, 0),
@@ -981,12 +981,12 @@ namespace Magnet_XNA_
         {
             rot = 0;
 
-            Vector2 pos = targetPos - new Vector2(Program.game.MyPos.X, Program.game.MyPos.Y);
+            Vector2 vec = targetPos - new Vector2(Program.game.MyPos.X, Program.game.MyPos.Y);
             // If the target equals the player position, Normalize yields NaN and the needle
             // rotation is undefined.
-            pos.Normalize();
+            vec.Normalize();
 
-            rot= (float)Math.Atan2(pos.Y, pos.X);
+            rot= (float)Math.Atan2(vec.Y, vec.X);
 
             // Atan2 gives 0 along +X. Adding about pi/2 rotates it so a needle sprite drawn
             // pointing up faces the target.
@@ -1070,8 +1070,8 @@ namespace Magnet_XNA_
             engine = new AudioEngine("Content\\sound\\sound.xgs");
             soundBank = new SoundBank(engine, "Content\\sound\\Sound Bank.xsb");
             
-		    //　波の銀行
-     		waveBank = new WaveBank(engine, "Content\\sound\\Wave Bank.xwb");
+            //Wave Bank
+            waveBank = new WaveBank(engine, "Content\\sound\\Wave Bank.xwb");
 
             // Cues fetched here are only placeholders. Each Play method fetches its own, and Stop
             // methods called before any Play act on these unplayed cues.
