@@ -16,6 +16,7 @@ static class Play
 
     static Play()
     {
+        // A local: the thread can't read Play's fields until this constructor has ended.
         BlockingCollection<Action> queue = jobs;
         new Thread(() => { foreach (Action job in queue.GetConsumingEnumerable()) job(); }) { IsBackground = true }.Start();
         On(() =>
